@@ -865,7 +865,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		}
 		else if(!openTraining_LevelNext && openMission_levelNext)
 		{
-			PlayerPrefs.SetInt ("Selected_level", PlayerPrefs.GetInt ("Selected_level",0)+1);
+			PlayerPrefs.SetInt ("Selected_level", PlayerPrefs.GetInt ("Selected_level",1)+1);
 			selectedLevel_Prefs = PlayerPrefs.GetInt ("Selected_level");
 		}
 
