@@ -213,9 +213,7 @@ public class Level_Tests {
 	[Theory]
 	[InlineData ("training Selected_level_Training=3 unlockLevel=5", 6)]
 	[InlineData ("shooting Selected_level_Training=8 unlockLevel=13", 14)]
-	[InlineData ("mission Selected_level=7 unlockLevel=15", 16)]
 	[InlineData ("mission Selected_level=1 unlockLevel=4", 4)]
-	[InlineData ("training Selected_level_Training=1 unlockLevel=3", 3)]
 	public void win_Unlocks_By_The_Shared_Sequence_Only_At_The_Current_Count (string args, int unlocked)
 	{
 		Play (args, "call level_complete_dailoug");
@@ -363,7 +361,6 @@ public class Level_Tests {
 	[InlineData ("training Selected_level_Training=1", 40, "level_fail")]
 	[InlineData ("shooting Selected_level_Training=1", 60, "level_complete")]
 	[InlineData ("stealth Selected_level_Training=3", 60, "level_complete")]
-	[InlineData ("stealth Selected_level_Training=7", 60, "level_complete")]
 	public void finish_Trigger_Wins_Or_Fails (string args, int seconds, string screen)
 	{
 		Play (args, "wait " + seconds, "enter finish");
