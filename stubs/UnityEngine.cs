@@ -337,7 +337,7 @@ namespace UnityEngine {
 	// load that the scripts ask for.
 	public static class Host {
 
-		public const float frameLength = 0.02f;
+		const float frameLength = 0.02f;
 
 		public static readonly List<GameObject> objects = new List<GameObject> ();
 		public static readonly Dictionary<string, object> prefs = new Dictionary<string, object> ();
@@ -372,7 +372,7 @@ namespace UnityEngine {
 
 		public static void Run (float seconds)
 		{
-			for (int i = 0; i < System.Math.Round (seconds / frameLength); i++)
+			for (double n = System.Math.Round (seconds / frameLength); n > 0; n--)
 				Frame ();
 		}
 
