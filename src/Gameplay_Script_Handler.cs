@@ -473,7 +473,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		{
 			// ltsh is cached here so skipButtonCall can reach the cut-scene handler; levels
 			// without one leave it unset.
-			if (totalLevels [selectedLevel_Prefs].GetComponent<LevelCutScene_Handler> ()) {
+			if (selectedLevel_Prefs < totalLevels.Length && totalLevels [selectedLevel_Prefs].GetComponent<LevelCutScene_Handler> ()) {
 				
 				ltsh = totalLevels [selectedLevel_Prefs].GetComponent<LevelCutScene_Handler> ();
 
@@ -487,7 +487,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 
 		if(!training_Level && !shootingLevel_Training)
 		{
-			if (totalLevels [selectedLevel_Prefs].GetComponent<LevelCutScene_Handler> ()) {
+			if (selectedLevel_Prefs < totalLevels.Length && totalLevels [selectedLevel_Prefs].GetComponent<LevelCutScene_Handler> ()) {
 				initializeCutScene (selectedLevel_Prefs);
 			} 
 			else 
@@ -522,7 +522,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		if(Input.GetKeyDown(KeyCode.Escape))
+		if(Input.GetKeyDown(KeyCode.Escape) && !level_complete_or_fail_event)
 		{
 			pause_game_play ();
 		}
@@ -685,11 +685,11 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		// can't show both screens or log twice.
 		if(!level_complete_or_fail_event)
 		{
-			if(training_Level)
+			if(training_Level || shootingLevel_Training)
 			{
 				ConsoliGSSUtills.logScreen("User Failed Training Level: " + selectedLevel_Prefs);
 			}
-			else if(!training_Level)
+			else if(!training_Level && !shootingLevel_Training)
 			{
 				ConsoliGSSUtills.logScreen("User Failed Mission Number: " + selectedLevel_Prefs);
 			}

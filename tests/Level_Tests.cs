@@ -58,6 +58,10 @@ public class Level_Tests {
 		Play ("mission Selected_level=1", "wait 2.1");
 		Assert.True (On ("cutScene_Camera"));
 		Assert.False (On ("gp_1"));
+
+		Play ("mission Selected_level=8", "wait 2.1");
+		Assert.True (On ("gp_1"));
+		Assert.False (On ("loadingScreenObject"));
 	}
 
 	[Theory]
@@ -173,6 +177,10 @@ public class Level_Tests {
 		Assert.Equal (1, Time.timeScale);
 		Assert.False (On ("pause_dailoug"));
 		Assert.True (On ("gp_1"));
+
+		Run ("call level_fail_dailoug", "key Escape");
+		Assert.False (On ("pause_dailoug"));
+		Assert.Equal (1, Said ("ads: interstitial 3"));
 	}
 
 	[Fact]
