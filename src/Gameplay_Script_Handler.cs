@@ -171,8 +171,8 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		if(selectedLevel_Prefs == 3 && stealthTraining)
 		{
 			stealthLevel1.SetActive(true);
-			ic.gameObject.gameObject.transform.position = stealthLevel1_startingPos.transform.position;
-			ic.gameObject.gameObject.transform.rotation = stealthLevel1_startingPos.transform.rotation;
+			ic.transform.position = stealthLevel1_startingPos.transform.position;
+			ic.transform.rotation = stealthLevel1_startingPos.transform.rotation;
 		}
 		else if(selectedLevel_Prefs == 7 && stealthTraining)
 		{
@@ -185,8 +185,8 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 			allWeapons[0].haveWeapon = true;
 			allWeapons[0].ammo = 300;
 
-			ic.gameObject.gameObject.transform.position = stealthLevel2_startingPos.transform.position;
-			ic.gameObject.gameObject.transform.rotation = stealthLevel2_startingPos.transform.rotation;
+			ic.transform.position = stealthLevel2_startingPos.transform.position;
+			ic.transform.rotation = stealthLevel2_startingPos.transform.rotation;
 
 			calling_FPS_Buttons_handler(true);
 		}
