@@ -382,10 +382,10 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		shootingLeveComplete_Training[levelCompletingTrigger_Number].SetActive(true);
 	}
 
-	public void calling_FPS_Buttons_handler(bool temp)
+	public void calling_FPS_Buttons_handler(bool show)
 	{
-		shooting_Controls.SetActive (temp);
-		fps_Buttons.SetActive (temp);
+		shooting_Controls.SetActive (show);
+		fps_Buttons.SetActive (show);
 	}
 
 	public void onceColorSetterEnabler()
@@ -430,35 +430,35 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		rColor_Chasis.selectMaterial = 0;
 	}
 
-	public void changeColors_MaterialNumber(int temp)
+	public void changeColors_MaterialNumber(int materialNumber)
 	{
-		rColor_Chasis.selectMaterial = temp;
+		rColor_Chasis.selectMaterial = materialNumber;
 	}
 
-	public void calling_TPS_Buttons_handler(bool temp)
+	public void calling_TPS_Buttons_handler(bool show)
 	{
-		joystick_ThirdPerson.SetActive (temp);
+		joystick_ThirdPerson.SetActive (show);
 	}
 
-	void playerIn_MobsterClothes(bool temp)
+	void playerIn_MobsterClothes(bool wear)
 	{
 		for(int i=0;i<inMobsterClothes.Length;i++)
 		{
-			inMobsterClothes [i].SetActive (temp);
+			inMobsterClothes [i].SetActive (wear);
 		}
 	}
 
-	void playerIn_CasualClothes(bool temp)
+	void playerIn_CasualClothes(bool wear)
 	{
 		for(int i=0;i<inCasual_Clothes.Length;i++)
 		{
-			inCasual_Clothes [i].SetActive (temp);
+			inCasual_Clothes [i].SetActive (wear);
 		}
 	}
 
-	public void ladderClimb_ButtonEnabled(bool temp)
+	public void ladderClimb_ButtonEnabled(bool show)
 	{
-		climb_ladder.SetActive (temp);
+		climb_ladder.SetActive (show);
 	}
 
 	/// <summary>

@@ -96,16 +96,16 @@ public class LevelCutScene_Handler : MonoBehaviour {
 		yield return null;
 	}
 
-	public void skipButton_handler(int tmp)
+	public void skipButton_handler(int levelNumber)
 	{
-		StartCoroutine( skipLevel_CutScene (tmp));
+		StartCoroutine( skipLevel_CutScene (levelNumber));
 	}
 
 	/// <summary>
 	/// Does the same end-of-intro steps as the timed path without the long wait, and shows the
 	/// objective 2 s after cutting the camera.
 	/// </summary>
-	public IEnumerator skipLevel_CutScene(int index)
+	public IEnumerator skipLevel_CutScene(int levelNumber)
 	{
 		gsh.skipButton.SetActive (false);
 
