@@ -504,7 +504,7 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 		}
 		else if (training_Level)
 		{
-			StartCoroutine (disable_game_play_buttons_on_start());
+			StartCoroutine (start_game_play());
 		}
 
 		// this is for activating change camera button only on the right time
@@ -594,10 +594,10 @@ public class Gameplay_Script_Handler : MonoBehaviour {
 	public void Ok_dailoug_pressed()
 	{
 		objective_dailoug.SetActive (false);
-		StartCoroutine (disable_game_play_buttons_on_start());
+		StartCoroutine (start_game_play());
 	}
 
-	IEnumerator disable_game_play_buttons_on_start()
+	IEnumerator start_game_play()
 	{
 		show_all_game_play_buttons ();
 		// Only plain training that is not stealth shooting gets the 3-2-1 countdown; the timer
